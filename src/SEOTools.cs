@@ -1,0 +1,270 @@
+using System;
+using System.Threading;
+using XBSystems;
+using System.Collections;
+using System.Collections.Generic;
+using System.Runtime.InteropServices;
+
+namespace XBSEOTools
+{
+    /// <summary>
+    /// option curl
+    /// </summary>
+    internal enum CURLoption
+    {
+        /// <summary>
+        /// Value passed to libcurl's curl_easy_setopt to set the request URL; it must match
+        /// libcurl's own CURLOPT_URL number.
+        /// </summary>
+        CURLOPT_URL = 10002
+    }
+
+    /// <summary>
+    /// Classe mère des outils SEO
+    /// </summary>
+    public abstract class SEOTools
+    {
+        /// <summary>
+        /// Relative root of the output folders; each site writes its sitemap files under a
+        /// subfolder named after its address.
+        /// </summary>
+        protected static string path = @"ListWebSites/";
+        protected string name;
+        protected string address;
+        protected int prefixAddress;
+        /// <summary>
+        /// Native libcurl easy handle; only init sets it, and nothing here releases it.
+        /// </summary>
+        protected unsafe void* session;
+
+        /// <summary>
+        /// libcurl exports use the C calling convention, so Cdecl must stay on every import.
+        /// </summary>
+        [DllImport("libcurl.dll", CallingConvention = CallingConvention.Cdecl)]
+        private static extern unsafe void* curl_easy_init();
+
+        [DllImport("libcurl.dll", CallingConvention = CallingConvention.Cdecl, CharSet = CharSet.Ansi)]
+        private static extern unsafe int curl_easy_setopt(void* handle, CURLoption option, string parameter);
+
+        //constructeurs
+        public SEOTools(string lname, string laddress, int lprefix)
+        {
+            name = lname;
+            address = laddress;
+            prefixAddress = lprefix;
+        }
+        /// <summary>
+        /// This overload leaves prefixAddress at 0.
+        /// </summary>
+        public SEOTools(string lname, string laddress)
+        {
+            name = lname;
+            address = laddress;
+        }
+        //Méthodes
+        public abstract string exec();
+        public abstract string getStatus();
+        
+        /// <summary>
+        /// Each call creates a fresh handle and overwrites session without cleaning up the previous
+        /// one.
+        /// </summary>
+        private unsafe void init(string laddress)
+        {
+            session = curl_easy_init();
+            curl_easy_setopt(session, CURLoption.CURLOPT_URL, laddress);
+        }
+
+        //accesseurs
+        public string getName()
+        {
+            return name;
+        }
+        public void setCurl(string laddress)
+        {
+            init(laddress);
+        }
+        public void setCurl()
+        {
+            init(getAddress());
+        }
+        //modificateurs pour l'addresse
+        public string getAddress(int lprefix)
+        {
+            string prefix = null;
+            if (lprefix < 1)
+            {
+                address = address.Replace("www.", "");
+                return address.Replace("http://", "");
+            }
+            else
+            {
+                prefix = "";
+                if (lprefix >= 1)
+                {
+                    prefix = "http://";
+                    if (lprefix == 2)
+                        prefix += "www.";
+                }
+                return prefix + address + "/";
+            }
+        }
+        public string getAddress()
+        {
+            return address;
+        }
+    }
+
+    /// <summary>
+    /// Crawler un site
+    /// </summary>
+    public partial class crawlWebSite : SEOTools
+    {
+        // pile des page internes
+        private Queue _listUrlToScan;
+        //le code des pages scannées
+        private List<Int32> _listUrlCode;
+        // les pages scannées
+        private List<string> _listUrl;
+        /// <summary>
+        /// Only startCrawl reads and changes these counters; they are plain ints with no locking.
+        /// </summary>
+        private int _nbThreadsNotStarted;
+        private int _nbThreadsLaunched;
+        private int _nbThreadsFinished;
+
+        public crawlWebSite(string lname, string laddress)
+            : base(lname, laddress)
+        {
+            _listUrlToScan = new Queue();
+            _listUrlCode = new List<int>();
+            _listUrl = new List<string>();
+            _listUrlToScan.Enqueue(getAddress());
+            _nbThreadsNotStarted = 0;
+            // Starts at 1, so the loop in startCrawl runs even before any page has been queued or
+            // scanned.
+            _nbThreadsLaunched = 1;
+            _nbThreadsFinished = 0;
+        }
+
+        /// <summary>
+        /// compléter l'url incomplètes
+        /// </summary>
+        /// <param name="lurl"></param>
+        /// <returns></returns>
+        private string sweepURL(string lurl)
+        {
+            // Every "../" is dropped rather than resolved, so "a/../b" becomes "a/b".
+            if (lurl.Contains("../"))
+            {
+                lurl = lurl.Replace("../", "");
+            }
+            if (!lurl.StartsWith("http://"))
+            {
+                if (lurl.StartsWith("/"))
+                {
+                    // The leading slash is removed because the address is expected to end with
+                    // "/".
+                    lurl = getAddress() + lurl.Substring(1);
+                }
+                else
+                {
+                    lurl = getAddress() + lurl;
+                }
+            }
+            return lurl;
+        }
+
+        /// <summary>
+        /// démarrer le crawl du site
+        /// </summary>
+        private void startCrawl()
+        {
+            List<Thread> listThread = null;
+            listThread = new List<Thread>();
+            // Runs while a counted thread remains or URLs are waiting in the queue.
+            while (_nbThreadsLaunched > 0 || _listUrlToScan.Count > 0)
+            {
+                // Caps concurrent crawl threads at about 20.
+                if (_nbThreadsLaunched <= 20)
+                {
+                    listThread.Add(new Thread(crawlPage));
+                    // Dequeue throws on an empty queue, so the queue must hold a URL whenever this
+                    // runs.
+                    listThread[_nbThreadsNotStarted].Start(_listUrlToScan.Dequeue());
+                    if (_nbThreadsNotStarted > 0)
+                        _nbThreadsLaunched++;
+                }
+            }
+        }
+
+        /// <summary>
+        /// enregistrement des pages dans le sitemap
+        /// </summary>
+        private void createSitemap()
+        {
+            //fichiers sitemaps
+            MyFile fileLnkList = null;
+            MyFile file = null;
+            file = null;
+
+            // Each line is "url#code"; deadLinks and returnHome parse this format by splitting on
+            // '#'.
+            fileLnkList = new MyFile(path + address + "\\sitemap.txt");
+            file = new MyFile(path + address + "\\sitemap.xml");
+            // Loops over the code list and indexes the URL list, so both lists must stay the same
+            // length.
+            for (Int32 i = 0; i < _listUrlCode.Count; ++i)
+            {
+                fileLnkList.write(_listUrl[i] + "#" + _listUrlCode[i], true);
+                file.write("<url>\n<loc>" + _listUrl[i] + "</loc>\n</url>", true);
+            }
+        }
+
+        //Méthodes
+        /// <summary>
+        /// lancement du crawl et création du sitemap
+        /// </summary>
+        /// <returns></returns>
+        public override string exec()
+        {
+            // The crawl must finish before the sitemap is written from its lists.
+            startCrawl();
+            createSitemap();
+            return "Sitemap : OK";
+        }
+
+        /// <summary>
+        /// statut du crawl
+        /// </summary>
+        /// <returns></returns>
+        public override string getStatus()
+        {
+            // Reports only the count of finished threads as text.
+            return _nbThreadsFinished + "";
+        }
+    }
+
+    /// <summary>
+    /// verif balise title
+    /// </summary>
+    public partial class checkKeyword : SEOTools
+    {
+        //mot clé à trouver
+        private String _keyword;
+        //son champ
+        private int _position;
+        //methodes
+        public checkKeyword(string lkeyword, string laddress)
+            : base("", laddress, -1)
+        {
+            _keyword = lkeyword;
+        }
+
+        public override string getStatus()
+        {
+            String status = "";
+            return status;
+        }
+    }
+}
