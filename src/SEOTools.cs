@@ -1,9 +1,12 @@
 using System;
+using System.IO;
+using System.Text;
 using System.Threading;
 using XBSystems;
 using System.Collections;
 using System.Collections.Generic;
 using System.Runtime.InteropServices;
+using System.Text.RegularExpressions;
 
 namespace XBSEOTools
 {
@@ -16,8 +19,24 @@ namespace XBSEOTools
         /// Value passed to libcurl's curl_easy_setopt to set the request URL; it must match
         /// libcurl's own CURLOPT_URL number.
         /// </summary>
-        CURLOPT_URL = 10002
+        CURLOPT_URL = 10002,
+        CURLOPT_WRITEFUNCTION = 20011
     }
+
+    /// <summary>
+    /// info curl, aux numéros de libcurl
+    /// </summary>
+    internal enum CURLINFO
+    {
+        CURLINFO_REDIRECT_URL = 0x10001F,
+        CURLINFO_RESPONSE_CODE = 0x200002
+    }
+
+    /// <summary>
+    /// fonction d'écriture de curl : reçoit la page par morceaux
+    /// </summary>
+    [UnmanagedFunctionPointer(CallingConvention.Cdecl)]
+    internal delegate IntPtr CURLwrite(IntPtr ldata, IntPtr lsize, IntPtr lnmemb, IntPtr luserdata);
 
     /// <summary>
     /// Classe mère des outils SEO
@@ -45,6 +64,19 @@ namespace XBSEOTools
 
         [DllImport("libcurl.dll", CallingConvention = CallingConvention.Cdecl, CharSet = CharSet.Ansi)]
         private static extern unsafe int curl_easy_setopt(void* handle, CURLoption option, string parameter);
+
+        [DllImport("libcurl.dll", CallingConvention = CallingConvention.Cdecl)]
+        private static extern unsafe int curl_easy_setopt(void* handle, CURLoption option, CURLwrite parameter);
+
+        [DllImport("libcurl.dll", CallingConvention = CallingConvention.Cdecl)]
+        private static extern unsafe int curl_easy_perform(void* handle);
+
+        // la valeur est un long C : 8 octets sous Linux 64 bits
+        [DllImport("libcurl.dll", CallingConvention = CallingConvention.Cdecl)]
+        private static extern unsafe int curl_easy_getinfo(void* handle, CURLINFO info, out long value);
+
+        [DllImport("libcurl.dll", CallingConvention = CallingConvention.Cdecl)]
+        private static extern unsafe int curl_easy_getinfo(void* handle, CURLINFO info, out IntPtr value);
 
         //constructeurs
         public SEOTools(string lname, string laddress, int lprefix)
@@ -88,6 +120,36 @@ namespace XBSEOTools
         {
             init(getAddress());
         }
+        /// <summary>
+        /// exécuter la requête préparée par setCurl : la page et son code HTTP (0 sans réponse)
+        /// </summary>
+        protected unsafe string getCurl(out int lcode)
+        {
+            MemoryStream page = new MemoryStream();
+            long code = 0;
+            CURLwrite write = delegate (IntPtr ldata, IntPtr lsize, IntPtr lnmemb, IntPtr luserdata)
+            {
+                byte[] buffer = new byte[(int)lsize * (int)lnmemb];
+                Marshal.Copy(ldata, buffer, 0, buffer.Length);
+                page.Write(buffer, 0, buffer.Length);
+                return (IntPtr)buffer.Length;
+            };
+            curl_easy_setopt(session, CURLoption.CURLOPT_WRITEFUNCTION, write);
+            curl_easy_perform(session);
+            GC.KeepAlive(write);
+            curl_easy_getinfo(session, CURLINFO.CURLINFO_RESPONSE_CODE, out code);
+            lcode = (int)code;
+            return Encoding.UTF8.GetString(page.ToArray());
+        }
+        /// <summary>
+        /// l'adresse vers laquelle redirige la dernière réponse, "" sans redirection
+        /// </summary>
+        protected unsafe string getRedirect()
+        {
+            IntPtr url = IntPtr.Zero;
+            curl_easy_getinfo(session, CURLINFO.CURLINFO_REDIRECT_URL, out url);
+            return url == IntPtr.Zero ? "" : Marshal.PtrToStringAnsi(url);
+        }
         //modificateurs pour l'addresse
         public string getAddress(int lprefix)
         {
@@ -127,7 +189,8 @@ namespace XBSEOTools
         // les pages scannées
         private List<string> _listUrl;
         /// <summary>
-        /// Only startCrawl reads and changes these counters; they are plain ints with no locking.
+        /// startCrawl et les threads de crawlPage partagent ces compteurs et les listes, sous le
+        /// verrou de _listUrlToScan.
         /// </summary>
         private int _nbThreadsNotStarted;
         private int _nbThreadsLaunched;
@@ -140,6 +203,9 @@ namespace XBSEOTools
             _listUrlCode = new List<int>();
             _listUrl = new List<string>();
             _listUrlToScan.Enqueue(getAddress());
+            // une page est listée dès qu'elle est empilée, avec le code 0 jusqu'à son scan
+            _listUrl.Add(getAddress());
+            _listUrlCode.Add(0);
             _nbThreadsNotStarted = 0;
             // Starts at 1, so the loop in startCrawl runs even before any page has been queued or
             // scanned.
@@ -185,16 +251,51 @@ namespace XBSEOTools
             // Runs while a counted thread remains or URLs are waiting in the queue.
             while (_nbThreadsLaunched > 0 || _listUrlToScan.Count > 0)
             {
-                // Caps concurrent crawl threads at about 20.
-                if (_nbThreadsLaunched <= 20)
+                lock (_listUrlToScan)
                 {
-                    listThread.Add(new Thread(crawlPage));
-                    // Dequeue throws on an empty queue, so the queue must hold a URL whenever this
-                    // runs.
-                    listThread[_nbThreadsNotStarted].Start(_listUrlToScan.Dequeue());
-                    if (_nbThreadsNotStarted > 0)
-                        _nbThreadsLaunched++;
+                    // Caps concurrent crawl threads at about 20; waits while the queue is empty
+                    // and pages are still being fetched.
+                    if (_nbThreadsLaunched <= 20 && _listUrlToScan.Count > 0)
+                    {
+                        listThread.Add(new Thread(crawlPage));
+                        listThread[_nbThreadsNotStarted].Start(_listUrlToScan.Dequeue());
+                        if (_nbThreadsNotStarted > 0)
+                            _nbThreadsLaunched++;
+                        _nbThreadsNotStarted++;
+                    }
                 }
+            }
+        }
+
+        /// <summary>
+        /// scanner une page : son code, puis ses liens internes pas encore listés
+        /// </summary>
+        private void crawlPage(object lurl)
+        {
+            string page = null;
+            string url = null;
+            int code = 0;
+            // les threads partagent la session curl
+            lock (this)
+            {
+                setCurl((string)lurl);
+                page = getCurl(out code);
+            }
+            lock (_listUrlToScan)
+            {
+                _listUrlCode[_listUrl.IndexOf((string)lurl)] = code;
+                foreach (Match link in Regex.Matches(page, "href=\"([^\"#]+)", RegexOptions.IgnoreCase))
+                {
+                    url = sweepURL(link.Groups[1].Value);
+                    if (url.StartsWith(getAddress()) && !_listUrl.Contains(url))
+                    {
+                        _listUrl.Add(url);
+                        _listUrlCode.Add(0);
+                        _listUrlToScan.Enqueue(url);
+                    }
+                }
+                _nbThreadsLaunched--;
+                _nbThreadsFinished++;
             }
         }
 
@@ -210,8 +311,8 @@ namespace XBSEOTools
 
             // Each line is "url#code"; deadLinks and returnHome parse this format by splitting on
             // '#'.
-            fileLnkList = new MyFile(path + address + "\\sitemap.txt");
-            file = new MyFile(path + address + "\\sitemap.xml");
+            fileLnkList = new MyFile(path + address + "/sitemap.txt");
+            file = new MyFile(path + address + "/sitemap.xml");
             // Loops over the code list and indexes the URL list, so both lists must stay the same
             // length.
             for (Int32 i = 0; i < _listUrlCode.Count; ++i)
@@ -259,6 +360,23 @@ namespace XBSEOTools
             : base("", laddress, -1)
         {
             _keyword = lkeyword;
+        }
+
+        /// <summary>
+        /// lire la page du site et chercher le mot clé dans sa balise title
+        /// </summary>
+        public override string exec()
+        {
+            int code = 0;
+            Match title = null;
+            setCurl();
+            title = Regex.Match(getCurl(out code), "<title>(.*?)</title>", RegexOptions.IgnoreCase | RegexOptions.Singleline);
+            if (!title.Success)
+                return "Pas de balise title sur " + getAddress() + " (code " + code + ")";
+            _position = title.Groups[1].Value.IndexOf(_keyword, StringComparison.OrdinalIgnoreCase);
+            if (_position < 0)
+                return "Le mot clé \"" + _keyword + "\" n'est pas dans le title : " + title.Groups[1].Value;
+            return "Le mot clé \"" + _keyword + "\" est dans le title, au caractère " + (_position + 1) + " : " + title.Groups[1].Value;
         }
 
         public override string getStatus()

@@ -1,4 +1,5 @@
 using System;
+using System.Text.RegularExpressions;
 
 namespace XBSEOTools
 {
@@ -18,6 +19,21 @@ namespace XBSEOTools
             address = "http://siteexplorer.search.yahoo.com/fr/search?p=http%3A%2F%2F" + laddress + "&bwm=i&bwmo=&bwmf=s";
             //ne s'analyse pas avec les mêmes fonctions
             prefixAddress = -1;
+        }
+        /// <summary>
+        /// le nombre de liens entrants que donne Site Explorer
+        /// </summary>
+        public override string exec()
+        {
+            int code = 0;
+            Match inlinks = null;
+            _status = "Lecture de Site Explorer";
+            setCurl();
+            inlinks = Regex.Match(getCurl(out code), "Inlinks \\(([\\d,]+)\\)");
+            _status = "Fin de la lecture";
+            if (!inlinks.Success)
+                return "Pas de nombre de liens entrants (code " + code + ")";
+            return "Liens entrants : " + inlinks.Groups[1].Value.Replace(",", "");
         }
         public override string getStatus()
         {

@@ -1,3 +1,6 @@
+using System;
+using System.Text.RegularExpressions;
+
 namespace XBSEOTools
 {
     /// <summary>
@@ -18,6 +21,27 @@ namespace XBSEOTools
         public checkPosition(string laddress, string lkeyword) : base("", laddress, -1)
         {
             _keyword = lkeyword;
+        }
+
+        /// <summary>
+        /// chercher le mot clé sur Google et donner le rang du site parmi les résultats
+        /// </summary>
+        public override string exec()
+        {
+            int code = 0;
+            MatchCollection results = null;
+            //l'adresse sans www. ni http://
+            string site = getAddress(prefixAddress);
+            _status = "Recherche sur Google";
+            setCurl("http://www.google.fr/search?q=" + Uri.EscapeDataString(_keyword));
+            results = Regex.Matches(getCurl(out code), "href=\"http://(www\\.)?([^\"]+)\"", RegexOptions.IgnoreCase);
+            _status = "Fin de la recherche";
+            for (_position = 1; _position <= results.Count; ++_position)
+            {
+                if (results[_position - 1].Groups[2].Value.StartsWith(site))
+                    return "Position de " + site + " pour \"" + _keyword + "\" : " + _position;
+            }
+            return site + " n'est pas dans les " + results.Count + " résultats pour \"" + _keyword + "\"";
         }
 
         public override string getStatus()

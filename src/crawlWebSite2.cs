@@ -1,6 +1,7 @@
 using System;
 using System.Threading;
 using System.Collections.Generic;
+using System.Text.RegularExpressions;
 using XBSystems;
 
 
@@ -37,41 +38,77 @@ namespace XBSEOTools
             Boolean encore = false;
             while (t.IsAlive)
             {
-                for (int j = 0; j < _listLnkCode.Count; ++j)
+                // startCrawl change les listes et _listThread sous le même verrou
+                lock (_listThread)
                 {
-                    // Stops starting threads once more than 20 are registered.
-                    if (_listThread.Count > 20)
+                    for (int j = 0; j < _listLnkCode.Count; ++j)
                     {
-                        break;
-                    }
-                    // The URL key stops a second thread from starting for the same page.
-                    if (_listLnkCode[j] == -1 && _listLnkUrl.Count > j && !_listThread.ContainsKey(_listLnkUrl[j]))
-                    {
-                        Thread nThread = new Thread(startCrawl);
-                        _listThread.Add(_listLnkUrl[j], nThread);
-                        _listThread[_listLnkUrl[j]].Start(j);
-                    }
-                }
-                if (_listThread.Count == 0)
-                {
-                    t.Abort();
-                }
-                // Once 50 links exist, it stops only when none of the first 50 still has a code of
-                // 0 or less.
-                if (_listLnkCode.Count >= 50)
-                {
-                    for (int k = 0; k < 50; ++k)
-                    {
-                        if (_listLnkCode[k] <= 0)
+                        // Stops starting threads once more than 20 are registered.
+                        if (_listThread.Count > 20)
                         {
-                            encore = true;
+                            break;
+                        }
+                        // The URL key stops a second thread from starting for the same page.
+                        if (_listLnkCode[j] == -1 && _listLnkUrl.Count > j && !_listThread.ContainsKey(_listLnkUrl[j]))
+                        {
+                            Thread nThread = new Thread(startCrawl);
+                            _listThread.Add(_listLnkUrl[j], nThread);
+                            _listThread[_listLnkUrl[j]].Start(j);
                         }
                     }
-                    if (!encore)
+                    if (_listThread.Count == 0)
                     {
                         t.Abort();
                     }
+                    // Once 50 links exist, it stops only when none of the first 50 still has a code of
+                    // 0 or less.
+                    if (_listLnkCode.Count >= 50)
+                    {
+                        for (int k = 0; k < 50; ++k)
+                        {
+                            if (_listLnkCode[k] <= 0)
+                            {
+                                encore = true;
+                            }
+                        }
+                        if (!encore)
+                        {
+                            t.Abort();
+                        }
+                    }
                 }
+            }
+        }
+
+        /// <summary>
+        /// scanner le lien j : son code, puis ses liens internes pas encore listés
+        /// </summary>
+        private void startCrawl(object lj)
+        {
+            int j = (int)lj;
+            int code = 0;
+            string page = null;
+            string url = null;
+            // les threads partagent la session curl
+            lock (this)
+            {
+                setCurl(_listLnkUrl[j]);
+                page = getCurl(out code);
+            }
+            lock (_listThread)
+            {
+                foreach (Match link in Regex.Matches(page, "href=\"([^\"#]+)", RegexOptions.IgnoreCase))
+                {
+                    url = swapURL(link.Groups[1].Value);
+                    if (url.StartsWith(getAddress()) && !_listLnkUrl.Contains(url))
+                    {
+                        _listLnkCode.Add(-1);
+                        _listLnkUrl.Add(url);
+                    }
+                }
+                _listLnkCode[j] = code;
+                _status++;
+                _listThread.Remove(_listLnkUrl[j]);
             }
         }
 

@@ -33,7 +33,8 @@ namespace XBSEOTools
             result = file.readAll();
             // IndexOf > 0 skips a match at position 0, which the text before the address in each
             // line prevents.
-            if (result.IndexOf(address + "/index.") > 0 || result.IndexOf(address + "/default.") > 0)
+            // l'adresse finit par "/"
+            if (result.IndexOf(address + "index.") > 0 || result.IndexOf(address + "default.") > 0)
             {
                 return "Le retour à la page d'accueil doit se faire sur " + getAddress();
             }
