@@ -1,0 +1,47 @@
+#!/usr/bin/env python3
+# Stand-in for the web, for the example and the tests: an HTTP proxy on 127.0.0.1 (http_proxy
+# points at it) that answers each request itself, by its host, from the pages of stubs/sites/:
+# - a site, stubs/sites/<host>/: its files ("/" is index.html), 404 for a page that is not there,
+#   and 301 to the "www." twin for a bare domain whose twin is there.
+# Usage: python3 stubs/server.py [PORT]; PORT 0 (the default) takes a free port. Prints the port.
+import html, os, sys
+from http.server import BaseHTTPRequestHandler, ThreadingHTTPServer
+from urllib.parse import unquote, urlsplit
+
+SITES = os.path.join(os.path.dirname(os.path.abspath(__file__)), "sites")
+
+
+def site(host, path):
+    folder = os.path.join(SITES, host)
+    if not os.path.isdir(folder) and os.path.isdir(os.path.join(SITES, "www." + host)):
+        location = "http://www.%s%s" % (host, path)
+        return 301, '<a href="%s">Moved Permanently</a>' % location, {"Location": location}
+    name = unquote(path).lstrip("/") or "index.html"
+    if os.path.isdir(folder) and name in os.listdir(folder):
+        with open(os.path.join(folder, name), encoding="utf-8") as f:
+            return 200, f.read(), {}
+    return 404, "<title>404 Not Found</title><p>%s</p>" % html.escape(path), {}
+
+
+class Handler(BaseHTTPRequestHandler):
+    def do_GET(self):
+        url = urlsplit(self.path)
+        host = (url.hostname or self.headers.get("Host", "").split(":")[0]).lower()
+        code, body, headers = site(host, url.path or "/")
+        data = body.encode("utf-8")
+        self.send_response(code)
+        self.send_header("Content-Type", "text/html; charset=utf-8")
+        self.send_header("Content-Length", str(len(data)))
+        for key, value in headers.items():
+            self.send_header(key, value)
+        self.end_headers()
+        self.wfile.write(data)
+
+    def log_message(self, format, *args):
+        pass
+
+
+if __name__ == "__main__":
+    server = ThreadingHTTPServer(("127.0.0.1", int(sys.argv[1]) if len(sys.argv) > 1 else 0), Handler)
+    print(server.server_address[1], flush=True)
+    server.serve_forever()
