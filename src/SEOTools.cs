@@ -52,7 +52,7 @@ namespace XBSEOTools
         protected string address;
         protected int prefixAddress;
         /// <summary>
-        /// Native libcurl easy handle; only init sets it, and nothing here releases it.
+        /// Native libcurl easy handle; only init sets it, and releases the previous one.
         /// </summary>
         protected unsafe void* session;
 
@@ -70,6 +70,9 @@ namespace XBSEOTools
 
         [DllImport("libcurl.dll", CallingConvention = CallingConvention.Cdecl)]
         private static extern unsafe int curl_easy_perform(void* handle);
+
+        [DllImport("libcurl.dll", CallingConvention = CallingConvention.Cdecl)]
+        private static extern unsafe void curl_easy_cleanup(void* handle);
 
         // la valeur est un long C : 8 octets sous Linux 64 bits
         [DllImport("libcurl.dll", CallingConvention = CallingConvention.Cdecl)]
@@ -98,11 +101,12 @@ namespace XBSEOTools
         public abstract string getStatus();
         
         /// <summary>
-        /// Each call creates a fresh handle and overwrites session without cleaning up the previous
-        /// one.
+        /// Each call cleans up the previous handle, then creates a fresh one.
         /// </summary>
         private unsafe void init(string laddress)
         {
+            if (session != null)
+                curl_easy_cleanup(session);
             session = curl_easy_init();
             curl_easy_setopt(session, CURLoption.CURLOPT_URL, laddress);
         }
