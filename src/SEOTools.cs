@@ -222,12 +222,12 @@ namespace XBSEOTools
         /// </summary>
         /// <param name="lurl"></param>
         /// <returns></returns>
-        private string sweepURL(string lurl)
+        private string sweepURL(string lurl, string lpage)
         {
-            // Every "../" is dropped rather than resolved, so "a/../b" becomes "a/b".
+            // "../", liens relatifs et https : résolus depuis la page qui porte le lien
             if (lurl.Contains("../"))
             {
-                lurl = lurl.Replace("../", "");
+                lurl = new Uri(new Uri(lpage), lurl).ToString();
             }
             if (!lurl.StartsWith("http://"))
             {
@@ -239,7 +239,7 @@ namespace XBSEOTools
                 }
                 else
                 {
-                    lurl = getAddress() + lurl;
+                    lurl = new Uri(new Uri(lpage), lurl).ToString();
                 }
             }
             return lurl;
@@ -290,7 +290,7 @@ namespace XBSEOTools
                 _listUrlCode[_listUrl.IndexOf((string)lurl)] = code;
                 foreach (Match link in Regex.Matches(page, "href=\"([^\"#]+)", RegexOptions.IgnoreCase))
                 {
-                    url = sweepURL(link.Groups[1].Value);
+                    url = sweepURL(link.Groups[1].Value, (string)lurl);
                     if (url.StartsWith(getAddress()) && !_listUrl.Contains(url))
                     {
                         _listUrl.Add(url);
@@ -317,13 +317,19 @@ namespace XBSEOTools
             // '#'.
             fileLnkList = new MyFile(path + address + "/sitemap.txt");
             file = new MyFile(path + address + "/sitemap.xml");
+            // un nouveau crawl remplace les sitemaps ; urlset ouvre et ferme les <url>
+            file.write("<urlset\nxmlns=\"http://www.sitemaps.org/schemas/sitemap/0.9\"\n" +
+            "xmlns:xsi=\"http://www.w3.org/2001/XMLSchema-instance\"\n" +
+            "xsi:schemaLocation=\"http://www.sitemaps.org/schemas/sitemap/0.9\n" +
+            "http://www.sitemaps.org/schemas/sitemap/0.9/sitemap.xsd\">", false);
             // Loops over the code list and indexes the URL list, so both lists must stay the same
             // length.
             for (Int32 i = 0; i < _listUrlCode.Count; ++i)
             {
-                fileLnkList.write(_listUrl[i] + "#" + _listUrlCode[i], true);
+                fileLnkList.write(_listUrl[i] + "#" + _listUrlCode[i], i > 0);
                 file.write("<url>\n<loc>" + _listUrl[i] + "</loc>\n</url>", true);
             }
+            file.write("</urlset>", true);
         }
 
         //Méthodes

@@ -64,6 +64,7 @@ namespace XBSEOTools
                     // 0 or less.
                     if (_listLnkCode.Count >= 50)
                     {
+                        encore = false;
                         for (int k = 0; k < 50; ++k)
                         {
                             if (_listLnkCode[k] <= 0)
@@ -99,7 +100,7 @@ namespace XBSEOTools
             {
                 foreach (Match link in Regex.Matches(page, "href=\"([^\"#]+)", RegexOptions.IgnoreCase))
                 {
-                    url = swapURL(link.Groups[1].Value);
+                    url = swapURL(link.Groups[1].Value, _listLnkUrl[j]);
                     if (url.StartsWith(getAddress()) && !_listLnkUrl.Contains(url))
                     {
                         _listLnkCode.Add(-1);
@@ -112,11 +113,12 @@ namespace XBSEOTools
             }
         }
 
-        private string swapURL(string lurl)
+        private string swapURL(string lurl, string lpage)
         {
+            // "../", liens relatifs et https : résolus depuis la page qui porte le lien
             if (lurl.Contains("../"))
             {
-                lurl = lurl.Replace("../", "");
+                lurl = new Uri(new Uri(lpage), lurl).ToString();
             }
             if (!lurl.StartsWith("http://"))
             {
@@ -126,7 +128,7 @@ namespace XBSEOTools
                 }
                 else
                 {
-                    lurl = getAddress() + lurl;
+                    lurl = new Uri(new Uri(lpage), lurl).ToString();
                 }
             }
             return lurl;
@@ -140,23 +142,28 @@ namespace XBSEOTools
             // Waits for the supervisor thread, polling every 10 ms.
             while (t.IsAlive)
                 Thread.Sleep(10);
-            foreach (KeyValuePair<String, Thread> entry in _listThread)
+            // les threads encore en cours retirent leur entrée sous ce verrou
+            lock (_listThread)
             {
-                if (entry.Value.IsAlive)
-                    entry.Value.Abort();
+                foreach (KeyValuePair<String, Thread> entry in _listThread)
+                {
+                    if (entry.Value.IsAlive)
+                        entry.Value.Abort();
+                }
+                _listThread.Clear();
             }
-            _listThread.Clear();
             MyFile fileLnkList = new MyFile(path + getAddress(-1) + "/sitemap.txt");
             MyFile file = new MyFile(path + getAddress(-1) + "/sitemap.xml");
+            // un nouveau crawl remplace les sitemaps
             // The urlset root must open before any <url> entries and close after the last one.
             file.write("<urlset\nxmlns=\"http://www.sitemaps.org/schemas/sitemap/0.9\"\n" +
             "xmlns:xsi=\"http://www.w3.org/2001/XMLSchema-instance\"\n" +
             "xsi:schemaLocation=\"http://www.sitemaps.org/schemas/sitemap/0.9\n" +
-            "http://www.sitemaps.org/schemas/sitemap/0.9/sitemap.xsd\">",true);
+            "http://www.sitemaps.org/schemas/sitemap/0.9/sitemap.xsd\">",false);
 
             for (Int32 i = 0; i < _listLnkCode.Count; ++i)
             {
-                fileLnkList.write(_listLnkUrl[i] + "#" + _listLnkCode[i], true);
+                fileLnkList.write(_listLnkUrl[i] + "#" + _listLnkCode[i], i > 0);
                 file.write("<url>\n<loc>" + _listLnkUrl[i] + "</loc>\n</url>", true);
             }
             file.write("</urlset>", true);

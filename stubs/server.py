@@ -1,8 +1,8 @@
 #!/usr/bin/env python3
 # Stand-in for the web, for the example and the tests: an HTTP proxy on 127.0.0.1 (http_proxy
 # points at it) that answers each request itself, by its host, from the pages of stubs/sites/:
-# - a site, stubs/sites/<host>/: its files ("/" is index.html), 404 for a page that is not there,
-#   and 301 to the "www." twin for a bare domain whose twin is there;
+# - a site, stubs/sites/<host>/: its files and those of its subfolders ("/" is index.html), 404 for
+#   a page that is not there, and 301 to the "www." twin for a bare domain whose twin is there;
 # - the search engine, http://www.google.fr/search?q=KEYWORD: the pages whose text holds the
 #   keyword, most occurrences first, as absolute links, and "Environ N résultats";
 # - Site Explorer, http://siteexplorer.search.yahoo.com/...?p=URL: "Inlinks (N)", N the pages of
@@ -15,10 +15,17 @@ from urllib.parse import parse_qs, unquote, urlsplit
 SITES = os.path.join(os.path.dirname(os.path.abspath(__file__)), "sites")
 
 
+def files(host):
+    """the pages of a site, as paths below its folder ("dossier/page.html")"""
+    folder = os.path.join(SITES, host)
+    return sorted(os.path.relpath(os.path.join(top, name), folder)
+                  for top, _, names in os.walk(folder) for name in names)
+
+
 def pages():
     """each page of the sites, as (absolute url, html)"""
     for host in sorted(os.listdir(SITES)):
-        for name in sorted(os.listdir(os.path.join(SITES, host))):
+        for name in files(host):
             with open(os.path.join(SITES, host, name), encoding="utf-8") as f:
                 yield "http://%s/%s" % (host, name), f.read()
 
@@ -46,7 +53,7 @@ def site(host, path):
         location = "http://www.%s%s" % (host, path)
         return 301, '<a href="%s">Moved Permanently</a>' % location, {"Location": location}
     name = unquote(path).lstrip("/") or "index.html"
-    if os.path.isdir(folder) and name in os.listdir(folder):
+    if name in files(host):
         with open(os.path.join(folder, name), encoding="utf-8") as f:
             return 200, f.read(), {}
     return 404, "<title>404 Not Found</title><p>%s</p>" % html.escape(path), {}

@@ -1,4 +1,6 @@
 using System.IO;
+using System.Linq;
+using System.Xml.Linq;
 using Xunit;
 
 namespace XBSEOTools.Tests
@@ -7,6 +9,11 @@ namespace XBSEOTools.Tests
     public class SiteJobsTests
     {
         private const string Site = "http://www.example.com/";
+        // les liens https et ceux des sous-dossiers ("sous/page4.html", "../page3.html") se résolvent bien
+        private static readonly string[] Pages = {
+            Site + "#200", Site + "index.html#200", Site + "page1.html#200", Site + "page2.html#200", Site + "absent.html#404",
+            Site + "dossier/page3.html#200", Site + "dossier/sous/page4.html#200"
+        };
 
         private static void removeSitemap(string lfolder)
         {
@@ -18,30 +25,38 @@ namespace XBSEOTools.Tests
         public void crawlWebSiteListsEachInternalPageOnceWithItsCode()
         {
             removeSitemap(Site);
+            new crawlWebSite("Sitemap", Site).exec();
+            // un second crawl remplace le sitemap du premier
             crawlWebSite crawl = new crawlWebSite("Sitemap", Site);
 
             Assert.Equal("Sitemap : OK", crawl.exec());
-            Assert.Equal(new[] {
-                Site + "#200", Site + "index.html#200", Site + "page1.html#200", Site + "page2.html#200", Site + "absent.html#404"
-            }, File.ReadAllLines("ListWebSites/" + Site + "/sitemap.txt"));
-            Assert.Contains("<loc>" + Site + "page2.html</loc>", File.ReadAllText("ListWebSites/" + Site + "/sitemap.xml"));
-            Assert.Equal("5", crawl.getStatus());
+            Assert.Equal(Pages, File.ReadAllLines("ListWebSites/" + Site + "/sitemap.txt"));
+            XElement urlset = XDocument.Parse(File.ReadAllText("ListWebSites/" + Site + "/sitemap.xml")).Root;
+            Assert.Equal("urlset", urlset.Name.LocalName);
+            Assert.Equal(Pages.Length, urlset.Elements().Count());
+            Assert.Equal("7", crawl.getStatus());
         }
 
         [Fact]
-        public void crawlWebSite2ScansEveryLinkAndWritesItsUrlset()
+        public void crawlWebSite2ScansItsLinksUntilTheFirst50AreDoneAndWritesItsUrlset()
         {
             removeSitemap("example.com");
+            new crawlWebSite2("Sitemap", Site).exec();
             crawlWebSite2 crawl = new crawlWebSite2("Sitemap", Site);
 
             Assert.Equal("Sitemap : OK", crawl.exec());
-            Assert.Equal(new[] {
-                Site + "#200", Site + "index.html#200", Site + "page1.html#200", Site + "page2.html#200", Site + "absent.html#404"
-            }, File.ReadAllLines("ListWebSites/example.com/sitemap.txt"));
-            string xml = File.ReadAllText("ListWebSites/example.com/sitemap.xml");
-            Assert.StartsWith("<urlset", xml);
-            Assert.EndsWith("</urlset>\n", xml);
-            Assert.Equal("5/5", crawl.getStatus());
+            Assert.Equal(Pages, File.ReadAllLines("ListWebSites/example.com/sitemap.txt"));
+            XElement urlset = XDocument.Parse(File.ReadAllText("ListWebSites/example.com/sitemap.xml")).Root;
+            Assert.Equal("urlset", urlset.Name.LocalName);
+            Assert.Equal(Pages.Length, urlset.Elements().Count());
+            Assert.Equal("7/7", crawl.getStatus());
+
+            // une chaîne de 55 pages : le crawl s'arrête dès que ses 50 premiers liens sont scannés
+            removeSitemap("example.org");
+            Assert.Equal("Sitemap : OK", new crawlWebSite2("Sitemap", "http://www.example.org/").exec());
+            string[] chain = File.ReadAllLines("ListWebSites/example.org/sitemap.txt");
+            Assert.InRange(chain.Length, 51, 52);
+            Assert.Equal("http://www.example.org/49.html#200", chain[49]);
         }
 
         [Fact]
