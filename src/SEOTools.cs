@@ -48,6 +48,13 @@ namespace XBSEOTools
         /// subfolder named after its address.
         /// </summary>
         protected static string path = @"ListWebSites/";
+        /// <summary>
+        /// ouverture de la racine urlset des sitemaps xml
+        /// </summary>
+        protected const string urlset = "<urlset\nxmlns=\"http://www.sitemaps.org/schemas/sitemap/0.9\"\n" +
+            "xmlns:xsi=\"http://www.w3.org/2001/XMLSchema-instance\"\n" +
+            "xsi:schemaLocation=\"http://www.sitemaps.org/schemas/sitemap/0.9\n" +
+            "http://www.sitemaps.org/schemas/sitemap/0.9/sitemap.xsd\">";
         protected string name;
         protected string address;
         protected int prefixAddress;
@@ -318,10 +325,7 @@ namespace XBSEOTools
             fileLnkList = new MyFile(path + address + "/sitemap.txt");
             file = new MyFile(path + address + "/sitemap.xml");
             // un nouveau crawl remplace les sitemaps ; urlset ouvre et ferme les <url>
-            file.write("<urlset\nxmlns=\"http://www.sitemaps.org/schemas/sitemap/0.9\"\n" +
-            "xmlns:xsi=\"http://www.w3.org/2001/XMLSchema-instance\"\n" +
-            "xsi:schemaLocation=\"http://www.sitemaps.org/schemas/sitemap/0.9\n" +
-            "http://www.sitemaps.org/schemas/sitemap/0.9/sitemap.xsd\">", false);
+            file.write(urlset, false);
             // Loops over the code list and indexes the URL list, so both lists must stay the same
             // length.
             for (Int32 i = 0; i < _listUrlCode.Count; ++i)

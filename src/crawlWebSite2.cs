@@ -156,10 +156,7 @@ namespace XBSEOTools
             MyFile file = new MyFile(path + getAddress(-1) + "/sitemap.xml");
             // un nouveau crawl remplace les sitemaps
             // The urlset root must open before any <url> entries and close after the last one.
-            file.write("<urlset\nxmlns=\"http://www.sitemaps.org/schemas/sitemap/0.9\"\n" +
-            "xmlns:xsi=\"http://www.w3.org/2001/XMLSchema-instance\"\n" +
-            "xsi:schemaLocation=\"http://www.sitemaps.org/schemas/sitemap/0.9\n" +
-            "http://www.sitemaps.org/schemas/sitemap/0.9/sitemap.xsd\">",false);
+            file.write(urlset, false);
 
             for (Int32 i = 0; i < _listLnkCode.Count; ++i)
             {
