@@ -257,8 +257,7 @@ namespace XBSEOTools
         /// </summary>
         private void startCrawl()
         {
-            List<Thread> listThread = null;
-            listThread = new List<Thread>();
+            List<Thread> listThread = new List<Thread>();
             // Runs while a counted thread remains or URLs are waiting in the queue.
             while (_nbThreadsLaunched > 0 || _listUrlToScan.Count > 0)
             {
@@ -318,7 +317,6 @@ namespace XBSEOTools
             //fichiers sitemaps
             MyFile fileLnkList = null;
             MyFile file = null;
-            file = null;
 
             // Each line is "url#code"; deadLinks and returnHome parse this format by splitting on
             // '#'.
@@ -395,8 +393,7 @@ namespace XBSEOTools
 
         public override string getStatus()
         {
-            String status = "";
-            return status;
+            return "";
         }
     }
 }

@@ -8,13 +8,11 @@ namespace XBSEOTools
         /// </summary>
         public override string exec()
         {
-           string lv_mystatus = "";
-            return lv_mystatus;
+            return "";
         }
         public override string getStatus()
         {
-            string lv_status = "";
-            return lv_status;
+            return "";
         }
     }
 }

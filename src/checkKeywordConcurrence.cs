@@ -28,8 +28,7 @@ namespace XBSEOTools
         public override string getStatus()
         {
             // Always empty.
-            string status = "";
-            return status;
+            return "";
         }
     }
 }

@@ -9,18 +9,16 @@ namespace XBSEOTools
         /// </summary>
         public void check()
         {
-            string lv_status = null;
-            int lv_code = 0;
+            int code = 0;
 
-            lv_status = "";
+            // ôte le www. de l'adresse
             getAddress(prefixAddress);
             setCurl(getAddress(1));
-            getCurl(out lv_code);
-            if (lv_code == 301 && getRedirect() == getAddress(2))
-                lv_status = "Redirection permanente (301) de " + getAddress(1) + " vers " + getAddress(2) + " : OK";
+            getCurl(out code);
+            if (code == 301 && getRedirect() == getAddress(2))
+                _status = "Redirection permanente (301) de " + getAddress(1) + " vers " + getAddress(2) + " : OK";
             else
-                lv_status = "Pas de redirection permanente de " + getAddress(1) + " vers " + getAddress(2) + " (code " + lv_code + ")";
-            _status = lv_status;
+                _status = "Pas de redirection permanente de " + getAddress(1) + " vers " + getAddress(2) + " (code " + code + ")";
         }
         public override string exec()
         {
@@ -29,8 +27,7 @@ namespace XBSEOTools
         }
         public override string getStatus()
         {
-            string lv_status = _status;
-            return lv_status;
+            return _status;
         }
     }
 }
