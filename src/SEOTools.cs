@@ -229,7 +229,7 @@ namespace XBSEOTools
         /// </summary>
         /// <param name="lurl"></param>
         /// <returns></returns>
-        private string sweepURL(string lurl, string lpage)
+        private string completeURL(string lurl, string lpage)
         {
             // "../", liens relatifs et https : résolus depuis la page qui porte le lien
             if (lurl.Contains("../"))
@@ -296,7 +296,7 @@ namespace XBSEOTools
                 _listUrlCode[_listUrl.IndexOf((string)lurl)] = code;
                 foreach (Match link in Regex.Matches(page, "href=\"([^\"#]+)", RegexOptions.IgnoreCase))
                 {
-                    url = sweepURL(link.Groups[1].Value, (string)lurl);
+                    url = completeURL(link.Groups[1].Value, (string)lurl);
                     if (url.StartsWith(getAddress()) && !_listUrl.Contains(url))
                     {
                         _listUrl.Add(url);

@@ -100,7 +100,7 @@ namespace XBSEOTools
             {
                 foreach (Match link in Regex.Matches(page, "href=\"([^\"#]+)", RegexOptions.IgnoreCase))
                 {
-                    url = swapURL(link.Groups[1].Value, _listLnkUrl[j]);
+                    url = completeURL(link.Groups[1].Value, _listLnkUrl[j]);
                     if (url.StartsWith(getAddress()) && !_listLnkUrl.Contains(url))
                     {
                         _listLnkCode.Add(-1);
@@ -113,7 +113,7 @@ namespace XBSEOTools
             }
         }
 
-        private string swapURL(string lurl, string lpage)
+        private string completeURL(string lurl, string lpage)
         {
             // "../", liens relatifs et https : résolus depuis la page qui porte le lien
             if (lurl.Contains("../"))
