@@ -4,7 +4,7 @@ using System.Text.RegularExpressions;
 namespace XBSEOTools
 {
     /// <summary>
-    /// classe pour le checkPositon
+    /// classe pour le checkPosition
     /// </summary>
     public partial class checkPosition : SEOTools
     {
